@@ -34,9 +34,12 @@ public class CameraMovement : NetworkBehaviour {
     }
 
     /// <summary>
-    /// Input is read on every copy of this component, local or not, whenever the flags allow it.
+    /// Input is read only on the local player's copy, whenever the flags allow it.
     /// </summary>
     private void Update() {
+        if (!isLocalPlayer)
+            return;
+
         if (canZoom) HandleCameraZoom();
         if (canRotate) HandleCameraRotation();
     }
