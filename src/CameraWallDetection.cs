@@ -18,13 +18,11 @@ public class CameraWallDetection : MonoBehaviour
 
         // Calculate direction to player from camera
         Vector3 directionToPlayer = player.position - Camera.main.transform.position;
-        Vector3 cameraDirection = Camera.main.transform.forward;
 
-        // Despite its name, this holds the camera-to-player distance, so the ray stops at the
-        // player.
-        float dotProduct = directionToPlayer.magnitude;
+        // The ray stops at the player.
+        float distanceToPlayer = directionToPlayer.magnitude;
 
         // The hit result is not used yet.
-        Physics.Raycast(Camera.main.transform.position, directionToPlayer.normalized, out RaycastHit hit, dotProduct, wallLayer);
+        Physics.Raycast(Camera.main.transform.position, directionToPlayer.normalized, out RaycastHit hit, distanceToPlayer, wallLayer);
     }
 }
