@@ -63,10 +63,10 @@ public class DungeonHandler : NetworkBehaviour {
     /// <summary>
     /// The list names the rooms to keep visible; every other room gets hidden.
     /// </summary>
-    public void HideAllButCurrentRooms(List<RoomHandler> roomsToHide) {
+    public void HideAllButCurrentRooms(List<RoomHandler> currentRooms) {
         foreach (RoomHandler room in rooms)
         {
-            if (!roomsToHide.Contains(room))
+            if (!currentRooms.Contains(room))
                 room.HideRoom();
         }
     }
